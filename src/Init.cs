@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Web;
 using EPiServer;
 using EPiServer.Core;
-using EPiServer.Editor;
 using EPiServer.Framework;
 using EPiServer.Framework.Initialization;
 using EPiServer.UI;
@@ -64,7 +63,7 @@ namespace EPiServer.modules.DorvoRix
                         PropertyInfo pInfo = Util.GetPropertyInfo(page.CurrentPage.PageTypeID, pd.Name, pd.TranslateDisplayName(), doEdit);
                         // Only properties mapped to an SEO type and shown in the edit UI are
                         // passed to the scripts.
-                        if(pInfo.PropertySetting.PropertySettingType != EPiServerPropertyType.NotSet)
+                        if(pInfo.PropertySetting.PropertySettingType != PropertySettingType.None)
                         {
                             if (pd.DisplayEditUI)
                             {

@@ -2,7 +2,6 @@ using EPiServer.Shell.Navigation;
 using System.Collections.Generic;
 using System.Security;
 using EPiServer.Web;
-using EPiServer.Editor;
 using EPiServer.Security;
 using System.Web.Routing;
 using System.Collections;
