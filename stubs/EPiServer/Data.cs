@@ -62,7 +62,7 @@ namespace EPiServer.Data.Dynamic
 
     public class DynamicDataStore
     {
-        private static readonly MethodInfo MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+        private static readonly MethodInfo CloneMethod = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
 
         private readonly List<IDynamicData> items = new List<IDynamicData>();
 
@@ -125,7 +125,7 @@ namespace EPiServer.Data.Dynamic
 
         private static IDynamicData Copy(IDynamicData item)
         {
-            return (IDynamicData)MemberwiseClone.Invoke(item, null);
+            return (IDynamicData)CloneMethod.Invoke(item, null);
         }
     }
 
