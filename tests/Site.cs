@@ -139,10 +139,24 @@ namespace DorvoRix.Tests
             }
             else
             {
+                // A box is ticked or unticked by the click that posts it back.
+                if (Regex.IsMatch(Html, "type=\"checkbox\" name=\"" + Regex.Escape(button) + "\"") && !form.Remove(button))
+                {
+                    form[button] = "on";
+                }
                 form["__EVENTTARGET"] = button;
             }
             HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Post, url) { Content = new FormUrlEncodedContent(form) };
             return Send(request);
+        }
+
+        /// <summary>
+        /// The value of the input whose id is given; null where it has none.
+        /// </summary>
+        public string Value(string id)
+        {
+            string name = Name(id);
+            return Attribute(Regex.Matches(Html, "<input [^>]*>").Cast<Match>().First(input => Attribute(input.Value, "name") == name).Value, "value");
         }
 
         /// <summary>

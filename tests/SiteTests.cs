@@ -21,8 +21,17 @@ namespace DorvoRix.Tests
             Browser editor = Browser.SignIn(site, "editor");
             Assert.Contains("<a href=\"/modules/dorvorix/DorvoRixInfo.aspx\">DorvoRix</a>", editor.Html);
 
+            PlugInTests.SaveLicense(editor, "");
             editor.Open("/modules/dorvorix/DorvoRixInfo.aspx");
             Assert.Contains("src=\"http://productinfo.example/\"", editor.Html);
+
+            PlugInTests.SaveLicense(editor, "DEMO-LICENSE-KEY");
+            editor.Open("/modules/dorvorix/DorvoRixInfo.aspx");
+            Assert.Contains("src=\"http://productinfo.example/freemium/eng\"", editor.Html);
+
+            PlugInTests.SaveLicense(editor, "PREMIUM-KEY");
+            editor.Open("/modules/dorvorix/DorvoRixInfo.aspx", "sv-SE");
+            Assert.Contains("src=\"http://productinfo.example/premium/swe\"", editor.Html);
         }
 
         [Fact]
