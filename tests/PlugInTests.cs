@@ -42,14 +42,16 @@ namespace DorvoRix.Tests
             SaveLicense(editor, "DEMO-LICENSE-KEY");
             editor.Click("btnGenericSettings");
             Assert.Equal("MainBody,SecondaryBody", editor.Value("tbSEOTinyMce"));
-            editor.Click("btnSaveGenericSettings", "tbSEORichContent=Teaser ");
+            editor.Click("btnSaveGenericSettings", "tbSEORichContent=Teaser, PageLink ");
             editor.Click("btnGenericSettings");
-            Assert.Equal("Teaser", editor.Value("tbSEORichContent"));
+            Assert.Equal("Teaser, PageLink", editor.Value("tbSEORichContent"));
             editor.Click("btnCancelGenericSettings");
             Assert.Contains("News page", editor.Html);
 
             editor.Open("/ui/edit/EditPanel.aspx?id=4");
             Assert.Contains("{contentfield: \"links\",\nfieldType: \"input\",\nselector:\"#TeaserRow2 textarea|0\"", editor.Html);
+            // PageLink is not shown in the edit UI, so it gets no entry.
+            Assert.DoesNotContain("PageLinkRow", editor.Html);
         }
 
         [Fact]
@@ -79,7 +81,7 @@ namespace DorvoRix.Tests
             Assert.DoesNotContain("btnDemo", editor.Html);
             Assert.DoesNotContain("dorvorix-premium", editor.Html);
         }
-    
+
         [Fact]
         public void CustomPageTypeKeepsItsRolesUntilUnticked()
         {

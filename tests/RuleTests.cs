@@ -109,6 +109,7 @@ namespace DorvoRix.Tests
 
             PropertySetting stored = new DdsFactory().GetPropertySetting(102, "Heading");
             Assert.Equal(PropertySettingType.HeaderH1, stored.PropertySettingType);
+            Assert.Equal(PropertySettingType.None, ddsFactory.GetPropertySetting(103, "Heading").PropertySettingType);
 
             ddsFactory.DeletePropertySetting(stored);
             PropertySetting deleted = ddsFactory.GetPropertySetting(102, "Heading");

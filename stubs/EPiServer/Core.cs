@@ -49,8 +49,8 @@ namespace EPiServer.Core
     public class PropertyData
     {
         public string Name { get; set; }
-        public string Caption { get; set; }
-        public string HelpText { get; set; }
+        internal string Caption { get; set; }
+        internal string HelpText { get; set; }
         public bool DisplayEditUI { get; set; }
         /// <summary>
         /// 0 for a built-in property, which has no definition.

@@ -29,10 +29,6 @@ namespace EPiServer.Shell.Navigation
     public class MenuItem
     {
         public string Text { get; set; }
-        /// <summary>
-        /// The item's place in the menu, e.g. "/global/cms/name".
-        /// </summary>
-        public string Path { get; set; }
         public string Url { get; set; }
         public Func<RequestContext, bool> IsAvailable { get; set; }
         public int SortIndex { get; set; }
@@ -40,10 +36,13 @@ namespace EPiServer.Shell.Navigation
 
     public class UrlMenuItem : MenuItem
     {
+        /// <summary>
+        /// The path is the item's place in a menu tree, e.g. "/global/cms/name"; the stand-in's
+        /// global menu is flat and does not use it.
+        /// </summary>
         public UrlMenuItem(string text, string path, string url)
         {
             Text = text;
-            Path = path;
             Url = url;
         }
     }

@@ -5,7 +5,6 @@ namespace EPiServer.PlugIn
 {
     public enum PlugInArea
     {
-        None,
         AdminMenu
     }
 
