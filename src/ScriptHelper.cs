@@ -38,9 +38,9 @@ namespace EPiServer.modules.DorvoRix
 
                 script += "]; " + System.Environment.NewLine;
 
-                // Puts a line break after every comma in the whole block, including any comma
-                // inside selector or name strings.
-                script = script.Replace(",", "," + System.Environment.NewLine);
+                // Puts a line break after the comma that ends each entry; a comma inside a selector
+                // or name string is left alone.
+                script = script.Replace("},", "}," + System.Environment.NewLine);
                 
             }
             else //OpE-specific scripts

@@ -49,7 +49,7 @@ namespace DorvoRix.Tests
             Assert.Contains("News page", editor.Html);
 
             editor.Open("/ui/edit/EditPanel.aspx?id=4");
-            Assert.Contains("{contentfield: \"links\",\nfieldType: \"input\",\nselector:\"#TeaserRow2 textarea|0\"", editor.Html);
+            Assert.Contains("{contentfield: \"links\",fieldType: \"input\",selector:\"#TeaserRow2 textarea|0\"", editor.Html);
             // PageLink is not shown in the edit UI, so it gets no entry.
             Assert.DoesNotContain("PageLinkRow", editor.Html);
         }
@@ -106,7 +106,7 @@ namespace DorvoRix.Tests
             OpenPageType("News page");
             Assert.Contains("<option selected=\"selected\" value=\"Keywords\">", Regex.Match(editor.Html, "<td>SEOTitle</td>.*?</select>", RegexOptions.Singleline).Value);
             editor.Open("/ui/edit/EditPanel.aspx?id=4");
-            Assert.Contains("{contentfield: \"metakeywords\",\nfieldType: \"input\",\nselector:\"#SEOTitleRow input|0\"", editor.Html);
+            Assert.Contains("{contentfield: \"metakeywords\",fieldType: \"input\",selector:\"#SEOTitleRow input|0\"", editor.Html);
             Assert.DoesNotContain("#MainBodyRow2 textarea|0", editor.Html);
 
             editor.Open("/modules/dorvorix/DorvoRixPlugIn.aspx");
@@ -115,7 +115,7 @@ namespace DorvoRix.Tests
             editor.Click("btnSavePageTypeSettings");
             Assert.Matches("<td>News page</td>\\s*<td>[^<]*</td>\\s*<td>Generic</td>", editor.Html);
             editor.Open("/ui/edit/EditPanel.aspx?id=4");
-            Assert.Contains("{contentfield: \"title\",\nfieldType: \"input\",\nselector:\"#SEOTitleRow input|0\"", editor.Html);
+            Assert.Contains("{contentfield: \"title\",fieldType: \"input\",selector:\"#SEOTitleRow input|0\"", editor.Html);
         }
 
         private void OpenPageType(string localizedName)

@@ -29,11 +29,11 @@ namespace DorvoRix.Tests
 
             PlugInTests.SaveLicense(editor, "DEMO-LICENSE-KEY");
             editor.Open("/ui/edit/EditPanel.aspx?id=4", "sv-SE");
-            Assert.Contains("var DorvoRixSelectors = [{contentfield: \"headers\",\nfieldType: \"input_h1\",\nselector:\"#PageNameRow input|0\",\nname: \"PageName\"},\n", editor.Html);
-            Assert.Contains("{contentfield: \"title\",\nfieldType: \"input\",\nselector:\"#SEOTitleRow input|0\",\nname: \"Title in search results\"},\n", editor.Html);
+            Assert.Contains("var DorvoRixSelectors = [{contentfield: \"headers\",fieldType: \"input_h1\",selector:\"#PageNameRow input|0\",name: \"PageName\"},\n", editor.Html);
+            Assert.Contains("{contentfield: \"title\",fieldType: \"input\",selector:\"#SEOTitleRow input|0\",name: \"Title in search results\"},\n", editor.Html);
             foreach (string role in new[] { "content", "headers", "images", "links" })
             {
-                Assert.Contains("{contentfield: \"" + role + "\",\nfieldType: \"tinyMCE\",\nselector:\"#MainBodyRow2 textarea|0\",\nname: \"Main body\"}", editor.Html);
+                Assert.Contains("{contentfield: \"" + role + "\",fieldType: \"tinyMCE\",selector:\"#MainBodyRow2 textarea|0\",name: \"Main body, with pictures\"}", editor.Html);
             }
             Assert.DoesNotContain("NewsDate", Regex.Match(editor.Html, "DorvoRixSelectors.*?</script>", RegexOptions.Singleline).Value);
             Assert.Contains("var DorvoRixLicenseKey = 'DEMO-LICENSE-KEY';\n"

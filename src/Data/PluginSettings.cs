@@ -208,8 +208,7 @@ namespace EPiServer.modules.DorvoRix.Data
         public void Save()
         {
             DdsFactory ddsFactory = new DdsFactory();
-            // Always saves the shared instance, whichever instance this is called on.
-            ddsFactory.SaveGeneralSetting(Settings);
+            ddsFactory.SaveGeneralSetting(this);
         }
     }
 }
