@@ -2,7 +2,6 @@ using System;
 using System.Web.UI;
 using System.Web.UI.HtmlControls;
 
-using EPiServer.Configuration;
 using EPiServer.Shell;
 using EPiServer.modules.DorvoRix.Data;
 
@@ -42,9 +41,6 @@ namespace EPiServer.modules.DorvoRix
         {
             string language = EPiServer.Personalization.EPiServerProfile.Current.Language;
             EPiServer.Globalization.UserInterfaceLanguage.Instance.SetCulture(language);
-
-            Uri uiUrl = Settings.Instance.UIUrl;
-
 
             // Uses the shell master page so the page looks like the rest of the editing interface.
             MasterPageFile = Paths.ToShellResource("Views/Shared/Site.master");

@@ -17,7 +17,7 @@ namespace EPiServer.modules.DorvoRix
         public IEnumerable<MenuItem> GetMenuItems()
         {
             var urlMenu = new UrlMenuItem("DorvoRix", "/global/cms/dorvorixinfo",
-                string.Format("/modules/dorvorix/DorvoRixInfo.aspx"))
+                "/modules/dorvorix/DorvoRixInfo.aspx")
             {
                 IsAvailable = request => { return PrincipalInfo.HasEditAccess; },
                 SortIndex = 10

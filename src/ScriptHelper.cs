@@ -34,7 +34,7 @@ namespace EPiServer.modules.DorvoRix
                 }
                 // Removes the last comma so the array literal is valid. With no mappings the
                 // result is an empty array.
-                script += selectors.Trim().Trim(',').Trim(); ;
+                script += selectors.Trim().Trim(',').Trim();
 
                 script += "]; " + System.Environment.NewLine;
 
@@ -59,7 +59,7 @@ namespace EPiServer.modules.DorvoRix
                         selectors += item.Trim(',') + ',';
                     }
                 }
-                script += selectors.Trim().Trim(',').Trim(); ;
+                script += selectors.Trim().Trim(',').Trim();
 
                 script += "];" + System.Environment.NewLine;
             }

@@ -24,7 +24,7 @@ namespace EPiServer.modules.DorvoRix.Data
         {
             // Refreshed before each read so that writes made through other instances can be seen.
             _generalSettingDataStore.Refresh();
-            var retObj = _generalSettingDataStore.Items<PluginSettings>().Select(items => items);
+            var retObj = _generalSettingDataStore.Items<PluginSettings>();
             // When nothing is stored, an unsaved default object is returned. Saving it adds the
             // first entry.
             if (retObj.Count() <= 0)
