@@ -136,14 +136,13 @@ namespace EPiServer.modules.DorvoRix
 
             foreach (PageType pageType in PageType.List())
             {
-                PageTypeData pageTypeData2 = new PageTypeData
-                                                 {
-                                                     Id = pageType.ID,
-                                                     LocalizedName = pageType.LocalizedName,
-                                                     Description = pageType.Description,
-                                                     Custom = PluginSettings.Settings.IsNonGenericPageType(pageType.ID)
-                                                 };
-                pageTypeData.Add(pageTypeData2);
+                pageTypeData.Add(new PageTypeData
+                                     {
+                                         Id = pageType.ID,
+                                         LocalizedName = pageType.LocalizedName,
+                                         Description = pageType.Description,
+                                         Custom = PluginSettings.Settings.IsNonGenericPageType(pageType.ID)
+                                     });
             }
 
             return pageTypeData;
