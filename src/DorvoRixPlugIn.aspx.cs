@@ -307,14 +307,14 @@ namespace EPiServer.modules.DorvoRix
         {
             // A command argument that is not an integer leaves the view unchanged.
             string id = e.CommandArgument as string;
-            int iid = -1;
-            if (int.TryParse(id, out iid))
+            int pageTypeId = -1;
+            if (int.TryParse(id, out pageTypeId))
             {
-                CurrentPageTypeId = iid;
+                CurrentPageTypeId = pageTypeId;
                 cbCustomPageTypeSettings.Checked = PluginSettings.Settings.IsNonGenericPageType(CurrentPageTypeId);
                 panelPageTypeForm.Visible = PluginSettings.Settings.IsNonGenericPageType(CurrentPageTypeId);
                 lblSavePageTypeSettings.Visible = PluginSettings.Settings.IsNonGenericPageType(CurrentPageTypeId);
-                repPageDefinitions.DataSource = GetPropertySettings(iid);
+                repPageDefinitions.DataSource = GetPropertySettings(pageTypeId);
                 repPageDefinitions.DataBind();
                 panelGenericSettings.Visible = false;
                 panelPageTypes.Visible = false;

@@ -56,7 +56,7 @@ namespace EPiServer.modules.DorvoRix.Data
         public PropertySetting GetPropertySetting(int pageTypeId, string propertyName)
         {
             _propertySettingDataStore.Refresh();
-            var retObj = _propertySettingDataStore.Items<PropertySetting>().Where(items => items.PageTypeId == pageTypeId && items.PropertyName == propertyName);
+            var retObj = _propertySettingDataStore.Items<PropertySetting>().Where(item => item.PageTypeId == pageTypeId && item.PropertyName == propertyName);
             // An unsaved setting with the role None is returned when this page type and property
             // have no entry, so callers never receive null.
             if (retObj.Count() <= 0)

@@ -103,10 +103,10 @@ namespace EPiServer.modules.DorvoRix.Data
         }
         public void SetNonGenericPageType(int id, bool addValue)
         {
-            var b = IsNonGenericPageType(id);
+            var isNonGeneric = IsNonGenericPageType(id);
             string idStr = id.ToString();
 
-            if (addValue && !b)
+            if (addValue && !isNonGeneric)
             {
                 AddNonGenericPageTypeId(idStr);
                 return;
@@ -114,7 +114,7 @@ namespace EPiServer.modules.DorvoRix.Data
 
             if(!addValue)
             {
-                if (b)
+                if (isNonGeneric)
                 {
                     // Rebuilds the list without this id; all other ids keep their order.
                     string[] splitResult = string.IsNullOrEmpty(NonGenericPageTypeIds) ? new string[0] : NonGenericPageTypeIds.Split(',');
@@ -195,8 +195,8 @@ namespace EPiServer.modules.DorvoRix.Data
 
             // Case-insensitive and ignores spaces, e.g. "MainBody, SecondaryBody" matches
             // "secondarybody"; an empty source or name always gives false.
-            string source2 = source.ToLower().Trim(',').Replace(" ", "");
-            string[] names = source2.Split(',');
+            string normalizedSource = source.ToLower().Trim(',').Replace(" ", "");
+            string[] names = normalizedSource.Split(',');
             if (names.Contains(name.ToLower()))
             {
                 return true;
